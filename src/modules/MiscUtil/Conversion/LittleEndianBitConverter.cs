@@ -1,0 +1,44 @@
+using System;
+
+namespace MiscUtil.Conversion
+{
+	/// <summary>
+	/// Equivalent of System.BitConverter, but with either endianness.
+	/// </summary>
+	public sealed class LittleEndianBitConverter : EndianBitConverter
+	{
+		#region implemented abstract members of EndianBitConverter
+		public sealed override bool IsLittleEndian()
+		{
+            return true;
+		}
+		
+		public sealed override Endianness Endianness
+		{
+			get
+			{
+				return Endianness.LittleEndian;
+			}
+		}
+		
+		protected override void CopyBytesImpl(long value, int bytes, byte[] buffer, int index)
+		{
+			for (int i=0; i < bytes; i++)
+			{
+				buffer[i+index] = (byte)(value&0xff);
+				value >>= 8;
+			}
+		}
+		
+		protected override long FromBytes (byte[] buffer, int startIndex, int bytesToConvert)
+		{
+			long ret=0;
+			for (int i=0; i < bytesToConvert; i++)
+			{
+				ret = unchecked((ret << 8) | buffer[startIndex+bytesToConvert-1-i]);
+			}
+			return ret;
+		}
+		#endregion
+	}
+}
