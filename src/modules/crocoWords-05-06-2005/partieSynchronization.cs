@@ -329,7 +329,7 @@ namespace crocoWordsConduit
 			if (mots.Count<SMotsCount)
 				SMotsCount = mots.Count;
 
-			for(i=0;i<SMotsCount-1;i++)
+			for(i=0;i<SMotsCount;i++)
 			{
 				SMots.Add(((tblMots)mots[i]).Mot);
 				SScore.Add(((tblMots)mots[i]).FullScore);
@@ -339,13 +339,13 @@ namespace crocoWordsConduit
 			info("Envoi des meilleurs mots vers le serveur :");
 			int checkKey = lang;
 			// calcul du checkKey
-			for(i=0;i<SMotsCount-1;i++)			
+			for(i=0;i<SMotsCount;i++)			
 			{
 				checkKey += (short) SScore[i];
 			}
 
 			String seed = login;
-			for(i=0;i<SMotsCount-1;i++)
+			for(i=0;i<SMotsCount;i++)
 			{
 				seed= seed+SMots[i];
 			}
@@ -360,7 +360,7 @@ namespace crocoWordsConduit
         	callParams.Append("&c=" + key);
         	callParams.Append("&o=conduit1.2.2");
         	callParams.Append("&lang=" + lang);
-			for(i=0;i<SMotsCount-1;i++)
+			for(i=0;i<SMotsCount;i++)
 			{
 	        	callParams.Append("&w");
         		callParams.Append(i+1);
