@@ -99,6 +99,27 @@ namespace crocoWordsConduit.Tests
 		}
 
 		[Fact]
+		public void PasswordWithReservedCharacters()
+		{
+			tblJoueurs bob = new tblJoueurs { Joueur = "Bob", Pseudo = "bob", Passwd = "bon&passe" };
+			File.WriteAllText(Path.Combine(handheld, "crWd_tblJoueurs.txt"), "3 0 " + BitConverter.ToString(bob.toRaw()).Replace("-", ""));
+			File.AppendAllText(Path.Combine(data, "comptes.txt"), "bob bon&passe\n");
+
+			Assert.Contains("SYNCHRONISATION DU JOUEUR Bob", Sync());
+		}
+
+		[Fact]
+		public void EmptyGamesDatabaseDoesNotStopTheSync()
+		{
+			File.WriteAllText(Path.Combine(handheld, "crWd_tblPartie.txt"), "");
+
+			string log = Sync();
+
+			Assert.DoesNotContain("Exception", log);
+			Assert.Contains("Envoi du score de tournoi (250) vers le serveur", log);
+		}
+
+		[Fact]
 		public void NoLoginSendsNothing()
 		{
 			File.WriteAllText(Path.Combine(handheld, "crWd_tblJoueurs.txt"), "");

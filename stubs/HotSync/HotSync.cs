@@ -140,6 +140,9 @@ namespace PDStandardLib
 			uniqueId = null;
 			category = 0;
 			attributes = ERecordAttributes.raNone;
+			// comme sur le Palm, lire une base vide lève une exception
+			if (records.Count == 0)
+				throw new InvalidOperationException("Base Palm vide");
 			if (next >= records.Count)
 			{
 				EOF = true;

@@ -61,9 +61,8 @@ namespace WordScores
 						string request = reader.ReadLine();
 						while (!string.IsNullOrEmpty(reader.ReadLine())) ;
 						byte[] body = Encoding.UTF8.GetBytes(Answer(new Uri(request.Split(' ')[1])));
-						// réponse HTTP/1.0 finie par la fermeture de la connexion : Mono ne libère
-						// qu'ainsi une connexion dont la conduite ne ferme pas la réponse
-						byte[] head = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Type: text/plain; charset=utf-8\r\n\r\n");
+						// une réponse par connexion
+						byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nConnection: close\r\nContent-Length: " + body.Length + "\r\nContent-Type: text/plain; charset=utf-8\r\n\r\n");
 						stream.Write(head, 0, head.Length);
 						stream.Write(body, 0, body.Length);
 					}

@@ -249,8 +249,8 @@ namespace crocoWordsConduit
         	String server = "http://www.wordscores.example/crocowords/checkLogin.php";
 
         	StringBuilder callParams = new StringBuilder();
-        	callParams.Append("?j=" + login);
-        	callParams.Append("&p=" + pass);
+        	callParams.Append("?j=" + Uri.EscapeDataString(login));
+        	callParams.Append("&p=" + Uri.EscapeDataString(pass));
 
 			// on garde le password en registre pour la censure des logs
 			this.password = pass;
@@ -355,8 +355,8 @@ namespace crocoWordsConduit
         	String server = "http://www.wordscores.example/crocowords/sendWord.php";
 
         	StringBuilder callParams = new StringBuilder();
-        	callParams.Append("?j=" + login);
-        	callParams.Append("&p=" + password);
+        	callParams.Append("?j=" + Uri.EscapeDataString(login));
+        	callParams.Append("&p=" + Uri.EscapeDataString(password));
         	callParams.Append("&c=" + key);
         	callParams.Append("&o=conduit1.2.2");
         	callParams.Append("&lang=" + lang);
@@ -393,6 +393,7 @@ namespace crocoWordsConduit
 			bestScore = 0;
 
 			dbParties.IterationIndex = 0;
+			if (!dbParties.EOF) // une base vide ne se lit pas
             raw= (byte[]) dbParties.ReadNext(out index, out uniqueID, out category, out attributes);
 			
             while (!dbParties.EOF)
@@ -511,8 +512,8 @@ namespace crocoWordsConduit
 						String server = "http://www.wordscores.example/crocowords/sendResultat.php";
 				
 						StringBuilder callParams = new StringBuilder();
-						callParams.Append("?j=" + login); 
-						callParams.Append("&p=" + password);
+						callParams.Append("?j=" + Uri.EscapeDataString(login)); 
+						callParams.Append("&p=" + Uri.EscapeDataString(password));
 						callParams.Append("&c=" + key);
 						callParams.Append("&t="+record.Tournoi);
 						callParams.Append("&s="+record.Score);
@@ -635,6 +636,7 @@ namespace crocoWordsConduit
 					}
 				}
 			}//boucle sur les lignes recues par le serveur
+			reader.Close();
 		
 		}//getTournoi()
         //----------------------------------------
@@ -690,8 +692,8 @@ namespace crocoWordsConduit
 			String server = "http://www.wordscores.example/crocowords/sendScore.php";
 				
 			StringBuilder callParams = new StringBuilder();
-			callParams.Append("?j=" + login); 
-			callParams.Append("&p=" + password);
+			callParams.Append("?j=" + Uri.EscapeDataString(login)); 
+			callParams.Append("&p=" + Uri.EscapeDataString(password));
 			callParams.Append("&c=" + key);
 			callParams.Append("&b="+bestScore);
 			callParams.Append("&l=" + lang);
@@ -753,6 +755,7 @@ namespace crocoWordsConduit
         HttpWebResponse resp= (HttpWebResponse) req.GetResponse();
         StreamReader reader = new StreamReader(resp.GetResponseStream());
         string ret = reader.ReadToEnd();
+        resp.Close();
 
         debug("Return: "+ret);
 
