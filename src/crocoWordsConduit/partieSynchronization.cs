@@ -319,7 +319,6 @@ namespace crocoWordsConduit
 		
 			mots.Sort();
 
-			IEnumerator myEnumerator = mots.GetEnumerator() ;
 			int i=0;
 			ArrayList SMots = new ArrayList();
 			ArrayList SScore = new ArrayList();
@@ -605,12 +604,12 @@ namespace crocoWordsConduit
 					{
 						// non du tournoi
 						string nom = sTournoi[0];
-						string description = sTournoi[1];
+						string fin = sTournoi[1];
 						// langue : FR ou EN
 						string lang = sTournoi[2];
 						long seed = long.Parse(sTournoi[3]);
 					
-						tblTournoi nTournoi = new tblTournoi(nom,description);
+						tblTournoi nTournoi = new tblTournoi(nom,fin);
 						
 						// calcul de l'id du tournoi
 						long id = getIdTournoi(seed,lang);
