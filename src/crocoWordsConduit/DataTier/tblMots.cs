@@ -125,8 +125,8 @@ namespace crocoWordsConduit.DataTier
 
 		public int CompareTo(object x)
 		{
-			tblMots pal = (tblMots) x;
-			return pal.FullScore.CompareTo(FullScore);
+			tblMots other = (tblMots) x;
+			return other.FullScore.CompareTo(FullScore);
 		}
 	}
 }
